@@ -82,6 +82,7 @@ public class GameplayScript : MonoBehaviour {
 	
 	public void ShowGameButtons()
 	{
+		isGameStarted = true;
 		//for loop to show gamebuttons
 		
 		foreach(GameObject button in GameButtons)
