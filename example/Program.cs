@@ -167,11 +167,12 @@ public static class Program
 				Add<AudioSource>(sound);
 			Add<GoogleMobileAdsDemoScript>("Ads");
 			VehicleManager vehicles = Add<VehicleManager>("VehicleManager");
-			vehicles.vehicles = Enumerable.Range(1, 2).Select(i => Add<Rigidbody>("Bus" + i).gameObject).ToArray();
-			foreach (GameObject bus in vehicles.vehicles)
+			vehicles.vehicles = new GameObject[2];
+			for (int i = 0; i < 2; i++)
 			{
+				GameObject bus = vehicles.vehicles[i] = Add<Rigidbody>("Bus" + (i + 1)).gameObject;
 				bus.tag = "Player";
-				bus.transform.position = new Vector3(bus.name == "Bus1" ? 0 : 6, 1, 0);
+				bus.transform.position = new Vector3(6 * i, 1, 0);
 				bus.AddComponent<Collider>();
 				bus.AddComponent<Animator>();
 			}
