@@ -4,7 +4,7 @@ public class GameFailedScript2 : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{ 
-		if (other.GetComponent<Collider>().tag.Equals("Player")) {
+		if (other.GetComponent<Collider>().tag.Equals("Player") && !GameplayScript.isGameComplete) {
 						int selectedBus= PlayerPrefs.GetInt ("SelectedBus", 1);
 
 

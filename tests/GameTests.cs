@@ -248,5 +248,8 @@ public class GameTests
 		Assert.Equal(RigidbodyConstraints.FreezeAll, Find("Bus2").GetComponent<Rigidbody>().constraints);
 		Assert.Equal(RigidbodyConstraints.None, Find("Bus1").GetComponent<Rigidbody>().constraints);
 		Assert.False(Shown("GameButton1"));
+		Assert.Equal(1, Play("wait 0.5", "enter Obstacle", "wait 4").Split("interstitial shown").Length - 1);
+		Play("load Level1", "ShowGameComplete", "wait 4");
+		Assert.DoesNotContain("gameFail", Play("enter Obstacle"));
 	}
 }
