@@ -72,7 +72,7 @@ public GameObject Characters;
 		transform.GetChild(0).gameObject.SetActive(false);
 		
 		//add passengers
-		Invoke("DoorOpenButtonClicked",(float)(1.5));
+		Invoke("DoorOpenButtonClicked",1.5f);
 	}
 
 	public  void DoorOpenButtonClicked()
@@ -90,13 +90,13 @@ public GameObject Characters;
 		Characters.SetActive(true);
 		// Expects a child named Characters with at least three children, each with splineMove and
 		// Animator.
-		GameObject x = transform.FindChild("Characters") .gameObject;
-		x.transform.GetChild(0).GetComponent<SWS.splineMove>().enabled=true;
-		x.transform.GetChild(1).GetComponent<SWS.splineMove>().enabled=true;
-		x.transform.GetChild(2).GetComponent<SWS.splineMove>().enabled=true;
-		x.transform.GetChild(0).GetComponent<Animator>().SetBool("walk",true);
-		x.transform.GetChild(1).GetComponent<Animator>().SetBool("walk",true);
-		x.transform.GetChild(2).GetComponent<Animator>().SetBool("walk",true);
+		GameObject passengers = transform.FindChild("Characters") .gameObject;
+		passengers.transform.GetChild(0).GetComponent<SWS.splineMove>().enabled=true;
+		passengers.transform.GetChild(1).GetComponent<SWS.splineMove>().enabled=true;
+		passengers.transform.GetChild(2).GetComponent<SWS.splineMove>().enabled=true;
+		passengers.transform.GetChild(0).GetComponent<Animator>().SetBool("walk",true);
+		passengers.transform.GetChild(1).GetComponent<Animator>().SetBool("walk",true);
+		passengers.transform.GetChild(2).GetComponent<Animator>().SetBool("walk",true);
 	}
 	
 	void OnTriggerEnter(Collider other)
