@@ -31,14 +31,14 @@ public class GameplayScript : MonoBehaviour {
 		// level.
 		PlayerPrefs.DeleteKey ("coinText");
 		PlayerPrefs.GetInt ("coinText", 0);
-		GameObject offroadPath = (GameObject)Instantiate ((GameObject)Resources.Load ("offroadEnv", typeof(GameObject)));
+		Instantiate (Resources.Load ("offroadEnv", typeof(GameObject)));
 
 		checkPointCount = 0;
 		// EnableNextCheckPoint reads the index from PlayerPrefs, not from the static field, so
 		// this key must be updated before it is called.
 		PlayerPrefs.SetInt ("CheckPointCount", checkPointCount);
 		CheckPoints.transform.GetChild (checkPointCount).gameObject.SetActive (true);
-		coinText.text = 0 + string.Empty;
+		coinText.text = "0";
 
 
 	}
